@@ -13,7 +13,6 @@ namespace Next7Days
 			InitializeComponent();
 			Subject.Text = subject;
 			Location.Text = string.IsNullOrEmpty(location) ? string.Empty : string.Format("地点: {0}", location);
-			string duration = string.Empty;
 			int hours = (int)endTime.Subtract(startTime).TotalHours;
 			if (hours == 24)
 			{
@@ -24,9 +23,8 @@ namespace Next7Days
 			{
 			    Time.Text = startTime.ToString("t");
 				int minutes = endTime.Subtract(startTime).Minutes;
-				string hourText = hours == 0 ? string.Empty : hours == 1 ? string.Format("{0} 小时", hours) : string.Format("{0} 小时", hours);
-				duration = string.Format("{0} {1}", hourText, (minutes == 0 ? string.Empty : string.Format("{0} 分钟", minutes)));
-				Duration.Text = duration.TrimStart();
+				string hourText = hours == 0 ? string.Empty : string.Format("{0} 小时", hours);
+				Duration.Text = string.Format("{0} {1}", hourText, (minutes == 0 ? string.Empty : string.Format("{0} 分钟", minutes))).TrimStart();
 			}
 			Organizer.Text = organizer == null ? string.Empty : string.Format("主办方: {0}", organizer.DisplayName);
 		}
