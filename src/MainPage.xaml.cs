@@ -37,7 +37,7 @@ namespace Next7Days
                                        try
                                        {
                                            var upperCaseStr = appointment.Subject.ToUpperInvariant();
-                                           if (upperCaseStr.Contains("生日") || upperCaseStr.Contains(" 生日 ") || upperCaseStr.Contains("生日"))
+                                           if (upperCaseStr.Contains("生日"))
                                                birthDayCollection.Add(appointment);
                                            appointmentCollection.Add(appointment);
                                        }
