@@ -21,12 +21,12 @@ namespace Next7Days
             var tile = ShellTile.ActiveTiles.First();
             var data = new StandardTileData() {BackContent = "查看生日 & 会议?"};
             tile.Update(data);
-            appointments.SearchCompleted += appts_SearchCompleted;
+            appointments.SearchCompleted += appointments_SearchCompleted;
             var start = DateTime.Now.Subtract(TimeSpan.FromMinutes(DateTime.Now.TimeOfDay.TotalMinutes));
             var end = start.AddDays(7);
             appointments.SearchAsync(start, end, 100, null);
         }
-        void appts_SearchCompleted(object sender, AppointmentsSearchEventArgs e)
+        void appointments_SearchCompleted(object sender, AppointmentsSearchEventArgs e)
         {
             Dispatcher.BeginInvoke(() =>
                                {
